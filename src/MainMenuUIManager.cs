@@ -32,7 +32,8 @@ public class MainMenuUIManager : MonoBehaviour {
 
 	public void AppOfTheDayPressed ()
 	{
-
+		GameObject.Find ("SoundManager").GetComponent <SoundManager> ().playSound ();
+		GameObject.Find ("CrossPromotion").GetComponent <CrossPromotion> ().showCPInterstatial ();
 	}
 
 	public void RateUsPressed ()

@@ -321,7 +321,7 @@ public class SpawnPointLogic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Unlike AddCar, this sets no moveToPath and calls no StartMove on the initial cars.
+	/// Like AddCar, each initial car walks to its start waypoint and starts moving.
 	/// </summary>
 	public void SpawnCars ()
 	{
@@ -329,6 +329,8 @@ public class SpawnPointLogic : MonoBehaviour {
 			GameObject spawnedCar = Instantiate (car [Random.Range (0, car.Length)], carSpawnPoints [i].transform.position, carSpawnPoints [i].transform.rotation) as GameObject;
 			spawnedCar.GetComponent<splineMove> ().pathContainer = GetCarPath (carSpawnPoints [i].name);
 			spawnedCar.GetComponent<splineMove> ().startPoint = GetCarStartingPoint (carSpawnPoints [i].name);
+			spawnedCar.GetComponent<splineMove> ().moveToPath = true;
+			spawnedCar.GetComponent<splineMove> ().StartMove (); 
 			spawnedCar.transform.parent = carParent.transform;
 		}
 	}
