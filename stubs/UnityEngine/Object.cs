@@ -143,10 +143,10 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var c in t.gameObject.components.OfType<T>())
-                    return c;
-            return default;
+            var t = transform;
+            while (t.parent != null && t.GetComponent<T>() == null)
+                t = t.parent;
+            return t.GetComponent<T>();
         }
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
