@@ -167,52 +167,48 @@ public static class Scenes
         spawn.carSpawnPoints = Enumerable.Range(0, 15).Select(i => spawn.carSpawnPointObject.transform.GetChild(i).gameObject).ToArray();
     }
 
+    // A civilian or an officer: body, animation, logic, ragdoll limbs and an attack range child.
+    static CivilianLogic Person(string name, GameObject parent, GameObject money, bool swat)
+    {
+        var body = Make(name, parent);
+        body.AddComponent<BoxCollider>();
+        body.AddComponent<Animation>();
+        if (!swat)
+            body.AddComponent<splineMove>().speed = 1.5f;
+        var logic = body.AddComponent<CivilianLogic>();
+        logic.isCivilian = !swat;
+        logic.isSwat = swat;
+        logic.money = money;
+        body.AddComponent<RagdollHandler>();
+        var range = Make("AttackRange", body);
+        range.AddComponent<SphereCollider>().isTrigger = true;
+        var rangeLogic = range.AddComponent<AttackRangeLogic>();
+        rangeLogic.isPunchRangeObject = !swat;
+        rangeLogic.isShootRangeObject = swat;
+        foreach (var limbName in new[] { "Spine", "Leg" })
+        {
+            var limb = Make(limbName, body, y: 1);
+            limb.AddComponent<Rigidbody>();
+            limb.AddComponent<CapsuleCollider>();
+        }
+        return logic;
+    }
+
     static GameObject Civilian(string name, GameObject parent, GameObject money)
     {
-        var civilian = Make(name, parent);
-        civilian.AddComponent<BoxCollider>();
-        civilian.AddComponent<Animation>();
-        civilian.AddComponent<splineMove>().speed = 1.5f;
-        var logic = civilian.AddComponent<CivilianLogic>();
-        logic.isCivilian = true;
-        logic.money = money;
-        civilian.AddComponent<RagdollHandler>();
-        var range = Make("AttackRange", civilian);
-        range.AddComponent<SphereCollider>().isTrigger = true;
-        range.AddComponent<AttackRangeLogic>().isPunchRangeObject = true;
+        var civilian = Person(name, parent, money, false).gameObject;
         var hands = Make("Hands", civilian, y: 1);
         hands.tag = "Hands";
         hands.AddComponent<SphereCollider>();
-        Limbs(civilian);
         return civilian;
     }
 
     static GameObject Swat(GameObject parent, GameObject money, GameObject rifle, GameObject bullet)
     {
-        var swat = Make("Swat", parent);
-        swat.AddComponent<BoxCollider>();
-        swat.AddComponent<Animation>();
-        var logic = swat.AddComponent<CivilianLogic>();
-        logic.isSwat = true;
-        logic.money = money;
-        logic.rifle = rifle;
-        swat.AddComponent<RagdollHandler>();
-        var range = Make("AttackRange", swat);
-        range.AddComponent<SphereCollider>().isTrigger = true;
-        range.AddComponent<AttackRangeLogic>().isShootRangeObject = true;
-        Make("Gun", swat, y: 1).AddComponent<WeaponLauncher>().bullet = bullet;
-        Limbs(swat);
-        return swat;
-    }
-
-    static void Limbs(GameObject body)
-    {
-        foreach (var name in new[] { "Spine", "Leg" })
-        {
-            var limb = Make(name, body, y: 1);
-            limb.AddComponent<Rigidbody>();
-            limb.AddComponent<CapsuleCollider>();
-        }
+        var swat = Person("Swat", parent, money, true);
+        swat.rifle = rifle;
+        Make("Gun", swat.gameObject, y: 1).AddComponent<WeaponLauncher>().bullet = bullet;
+        return swat.gameObject;
     }
 
     static GameObject SplineCar(string name, GameObject parent)
