@@ -42,9 +42,10 @@ public static class Host
         SceneManager.sceneLoaded -= Scenes.Build;
         SceneManager.sceneLoaded += Scenes.Build;
         var before = Snapshot();
+        var loads = Scenes.loads;
         SceneManager.LoadScene(0);
         Frames.Step();
-        PrintChanges(before, 0);
+        PrintChanges(before, loads);
     }
 
     class HostError : System.Exception
@@ -125,14 +126,22 @@ public static class Host
         var b = second.StartsWith("+")
             ? Object.Instantiate(Find("Prefabs/" + second.Substring(1)), a.transform.position, a.transform.rotation)
             : Find(second);
-        foreach (var (to, from) in new[] { (a, b), (b, a) })
+        try
         {
-            var collider = from.GetComponent<Collider>() ?? throw new HostError(from.name + " has no collider");
-            object argument = message == "OnCollisionEnter" ? new Collision(from) : collider;
-            to.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
+            foreach (var go in new[] { a, b })
+                if (go.GetComponent<Collider>() == null)
+                    throw new HostError(go.name + " has no collider");
+            foreach (var (to, from) in new[] { (a, b), (b, a) })
+            {
+                object argument = message == "OnCollisionEnter" ? new Collision(from) : from.GetComponent<Collider>();
+                to.SendMessage(message, argument, SendMessageOptions.DontRequireReceiver);
+            }
         }
-        if (second.StartsWith("+"))
-            Object.Destroy(b);
+        finally
+        {
+            if (second.StartsWith("+"))
+                Object.Destroy(b);
+        }
     }
 
     static void Set(GameObject go, string[] member, string value)
