@@ -22,6 +22,12 @@ public class AttackRangeLogic : MonoBehaviour
 
 	void Update ()
 	{
+		// A target that is gone, such as a driven car removed after Doug left it, gives way to Doug.
+		if(player == null)
+		{
+			player = GameObject.Find("Doug");
+		}
+
 		if(shouldLookAt == true)
 		{
 			transform.parent.LookAt(player.transform);
@@ -29,7 +35,8 @@ public class AttackRangeLogic : MonoBehaviour
 
 		if(isShootRangeObject == true)
 		{
-			if(player.GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().isDead == false)
+			// A target without the character controller, such as a driven car, cannot die.
+			if(player.GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>() == null || player.GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController>().isDead == false)
 			{
 				// Distance is measured from this child to the player, with a limit of 20 units. At
 				// exactly 20 neither branch runs and the flags keep their last values.

@@ -108,8 +108,11 @@ public class MainGameUIManager : MonoBehaviour {
 			if (children.name == "ExitPosition")
 				player.transform.position = children.transform.position;
 		}
-		// The car is kept for 5 seconds of scaled time, so a pause delays its removal.
+		// The car is kept for 5 seconds of scaled time, so a pause delays its removal. On foot the
+		// exit button stays hidden, as Update offers it only while newCar is set.
 		StartCoroutine (DestroyCar (newCar));
+		newCar = null;
+		GetComponent <MainGameLogic> ().DisableCarExitButton ();
 	}
 
 	/// <summary>

@@ -143,11 +143,10 @@ public class PopUpManager : MonoBehaviour
 		popUpCanvas.gameObject.SetActive(true);
 	}
 
-	public void watchVideoYesPressed() //Shows the rewarded video and respawns.
+	public void watchVideoYesPressed() //Shows the rewarded video; Store respawns the player once it is watched.
 	{
-		popUpCanvas.gameObject.SetActive(false);
+		// The pop-up stays up until then, so a video that is not shown still leaves the No button.
 		GameObject.Find("AdsInappManager").GetComponent<AdsInappManager>().showRewardedVideo();
-		SceneManager.LoadScene(1);
 	}
 
 	public void WatchVideoNoPressed() //End the game.

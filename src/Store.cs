@@ -23,6 +23,11 @@ public class Store : MonoBehaviour {
 
 				if(SceneManager.GetActiveScene().buildIndex == 2) {
 						GameObject.Find("ScriptManager").GetComponent<MainGameUIManager> ().cashText.text = ""+currentCash;
+						// A video watched while the player lies dead, as the respawn pop-up offers, respawns him.
+						if(GameObject.Find("ScriptManager").GetComponent<MainGameUIManager> ().player.GetComponent<Opsive.ThirdPersonController.RigidbodyCharacterController> ().isDead) {
+								GameObject.Find ("PopupManager").GetComponent<PopUpManager> ().popUpCanvas.SetActive (false);
+								SceneManager.LoadScene (1);
+						}
 				}
 
 				if(SceneManager.GetActiveScene().buildIndex == 3) {

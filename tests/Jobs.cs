@@ -123,6 +123,7 @@ public class Jobs : GameTest
         Do("set Car*(Clone) RCC_CarControllerV3.speed 0", "press ScriptManager CarExitButtonPressed");
         Assert.Equal(Find("Car*(Clone)/ExitPosition").transform.position, Find("Doug").transform.position);
         Assert.True(Find("ThirdPersonCanvas").activeSelf && Find("PlayerCamera").activeSelf && !Find("RCCCanvas").activeSelf);
+        Assert.False(Find("CarExitButton").activeSelf);
         Do("wait 5");
         Assert.False(car);
     }
@@ -179,6 +180,12 @@ public class Jobs : GameTest
         Assert.NotEqual(facing, swat.transform.rotation);
         Do("move Doug 0 0 0", "wait 1");
         Assert.Equal("rifle_idle", swat.GetComponent<Animation>().playing);
+        Do("touch Traffic/SplineCar*#1/VehicleLogicGameObject Doug", "press ScriptManager CarEnterButtonPressed", "move Car*(Clone) 30 0 40", "touch People/Swat/AttackRange Car*(Clone)", "wait 1");
+        Assert.Equal("gunplay", swat.GetComponent<Animation>().playing);
+        Do("move Car*(Clone) 0 0 0", "wait 1");
+        Assert.Equal("rifle_idle", swat.GetComponent<Animation>().playing);
+        Do("press ScriptManager CarExitButtonPressed", "move Doug 30 0 40", "wait 6");
+        Assert.Equal("gunplay", swat.GetComponent<Animation>().playing);
     }
 
     [Fact]
@@ -264,6 +271,8 @@ public class Jobs : GameTest
         ToCity();
         KillDoug();
         Assert.True(Find("PopUpCanvas/WatchVideoYesButton").activeSelf);
+        Do("set AdsInappManager AdsInappManager.videoReady false", "press PopupManager watchVideoYesPressed", "set AdsInappManager AdsInappManager.videoReady true");
+        Assert.True(Get<RigidbodyCharacterController>("Doug").isDead && Find("PopUpCanvas/WatchVideoNoButton").activeInHierarchy);
         Do("press PopupManager watchVideoYesPressed", "wait 0.1");
         Assert.Equal(150, SavedCash);
         Assert.Equal(100, Get<CharacterHealth>("Doug").health);
