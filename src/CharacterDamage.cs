@@ -26,7 +26,7 @@ public class CharacterDamage : MonoBehaviour
         if (other.gameObject.name == "bullet_normal(Clone)")
         {
 
-            GetComponent<CharacterHealth>().Damage((float)bulletDamage, transform.position, Vector3.zero);
+            GetComponent<CharacterHealth>().Damage(bulletDamage, transform.position, Vector3.zero);
 
         }
 
@@ -35,7 +35,7 @@ public class CharacterDamage : MonoBehaviour
         if (other.gameObject.tag == "Hands" && other.GetComponentInParent<CivilianLogic>())
         {
 
-            GetComponent<CharacterHealth>().Damage((float)punchDamage, transform.position, Vector3.zero);
+            GetComponent<CharacterHealth>().Damage(punchDamage, transform.position, Vector3.zero);
 
         }
 

@@ -85,7 +85,7 @@ public class MainGameUIManager : MonoBehaviour {
 			// carName must be one of the names GetCarToInstantiate knows, or it returns null and
 			// Instantiate fails.
 			GameObject chosenCar = GetCarToInstantiate (carName);
-			newCar = Instantiate (chosenCar, chosenCarTransform.position, chosenCarTransform.rotation) as GameObject;
+			newCar = Instantiate (chosenCar, chosenCarTransform.position, chosenCarTransform.rotation);
 			RCCCamera.GetComponent <RCC_Camera> ().playerCar = newCar.transform;
 		}
 

@@ -66,7 +66,7 @@ public class SpawnPointLogic : MonoBehaviour {
 				continue;
 			}
 		}
-		GameObject spawnedCivilian = Instantiate (civilian [Random.Range (0, civilian.Length)], toInstantiate.transform.position, toInstantiate.transform.rotation) as GameObject;
+		GameObject spawnedCivilian = Instantiate (civilian [Random.Range (0, civilian.Length)], toInstantiate.transform.position, toInstantiate.transform.rotation);
 		spawnedCivilian.GetComponent<splineMove> ().pathContainer = path;
 		// startPoint is a waypoint index on `path`, looked up from the spawn point's name.
 		spawnedCivilian.GetComponent<splineMove> ().startPoint = GetCivilianStartPoint (spawnPoints [toInstantiateIndex].name);
@@ -78,7 +78,7 @@ public class SpawnPointLogic : MonoBehaviour {
 	public void SpawnCivilians ()
 	{
 		for (int i = 0; i < startingSpawnPoints.Length; i++) {
-			GameObject spawnedCivilian = Instantiate (civilian [Random.Range (0, civilian.Length)], startingSpawnPoints [i].transform.position, startingSpawnPoints [i].transform.rotation) as GameObject;
+			GameObject spawnedCivilian = Instantiate (civilian [Random.Range (0, civilian.Length)], startingSpawnPoints [i].transform.position, startingSpawnPoints [i].transform.rotation);
 			spawnedCivilian.GetComponent<splineMove> ().pathContainer = path;
 			spawnedCivilian.GetComponent<splineMove> ().startPoint = GetCivilianStartPoint (startingSpawnPoints [i].name);
 			spawnedCivilian.GetComponent<splineMove> ().moveToPath = true;
@@ -256,7 +256,7 @@ public class SpawnPointLogic : MonoBehaviour {
 				continue;
 			}
 		}
-		GameObject spawnedCivilian = Instantiate (car [Random.Range (0, car.Length)], carToInstantiate.transform.position, carToInstantiate.transform.rotation) as GameObject;
+		GameObject spawnedCivilian = Instantiate (car [Random.Range (0, car.Length)], carToInstantiate.transform.position, carToInstantiate.transform.rotation);
 		spawnedCivilian.GetComponent<splineMove> ().pathContainer = GetCarPath (carSpawnPoints [toInstantiateIndex].name);
 		spawnedCivilian.GetComponent<splineMove> ().startPoint = GetCarStartingPoint (carSpawnPoints [toInstantiateIndex].name);
 		spawnedCivilian.GetComponent<splineMove> ().moveToPath = true;
@@ -326,7 +326,7 @@ public class SpawnPointLogic : MonoBehaviour {
 	public void SpawnCars ()
 	{
 		for (int i = 0; i < carSpawnPoints.Length; i++) {
-			GameObject spawnedCar = Instantiate (car [Random.Range (0, car.Length)], carSpawnPoints [i].transform.position, carSpawnPoints [i].transform.rotation) as GameObject;
+			GameObject spawnedCar = Instantiate (car [Random.Range (0, car.Length)], carSpawnPoints [i].transform.position, carSpawnPoints [i].transform.rotation);
 			spawnedCar.GetComponent<splineMove> ().pathContainer = GetCarPath (carSpawnPoints [i].name);
 			spawnedCar.GetComponent<splineMove> ().startPoint = GetCarStartingPoint (carSpawnPoints [i].name);
 			spawnedCar.GetComponent<splineMove> ().moveToPath = true;
@@ -352,13 +352,13 @@ public class SpawnPointLogic : MonoBehaviour {
 
 	public void MakeCash (Transform cashPosition)
 	{
-		GameObject generatedCash = Instantiate (stackOfCash, cashPosition.position, cashPosition.rotation) as GameObject;
+		GameObject generatedCash = Instantiate (stackOfCash, cashPosition.position, cashPosition.rotation);
 		generatedCash.transform.parent = castStackParent.transform;
 	}
 
 	public void AddSwat (Transform spawnPosition)
 	{
-		GameObject spawnedSwat = Instantiate (swat, spawnPosition.position, spawnPosition.rotation) as GameObject;
+		GameObject spawnedSwat = Instantiate (swat, spawnPosition.position, spawnPosition.rotation);
 		spawnedSwat.transform.parent = people.transform;
 	}
 }
