@@ -55,8 +55,8 @@ public class CivilianLogic : MonoBehaviour
 
 				// The character faces the hitter at its own height, so LookAt does not tilt the
 				// body.
-				Vector3 heighCorrection = new Vector3(other.transform.position.x, transform.position.y, other.transform.position.z);
-				transform.LookAt(heighCorrection);
+				Vector3 heightCorrection = new Vector3(other.transform.position.x, transform.position.y, other.transform.position.z);
+				transform.LookAt(heightCorrection);
 				if(gameObject.GetComponent<SWS.splineMove>())
 				{
 					gameObject.GetComponent<SWS.splineMove>().Pause(300f);

@@ -109,13 +109,13 @@ public class PopUpManager : MonoBehaviour
 
 	public void SpawnYesButtonPressed() //Deducts user's cash and respawns player.
 	{
-		GameObject g = GameObject.Find("ScriptManager");
+		GameObject manager = GameObject.Find("ScriptManager");
 		// The balance drops by 600, the price in the spawn message; for example, 1000 becomes 400.
-		g.GetComponent<MainGameUIManager>().playerCash = g.GetComponent<MainGameUIManager>().playerCash - 600;
-		PlayerPrefs.SetInt("playerCash", g.GetComponent<MainGameUIManager>().playerCash);
+		manager.GetComponent<MainGameUIManager>().playerCash = manager.GetComponent<MainGameUIManager>().playerCash - 600;
+		PlayerPrefs.SetInt("playerCash", manager.GetComponent<MainGameUIManager>().playerCash);
 		// Saved to disk before the scene reload so the new balance persists.
 		PlayerPrefs.Save();
-		g.GetComponent<MainGameUIManager>().cashText.text = string.Empty + g.GetComponent<MainGameUIManager>().playerCash;
+		manager.GetComponent<MainGameUIManager>().cashText.text = string.Empty + manager.GetComponent<MainGameUIManager>().playerCash;
 		popUpCanvas.gameObject.SetActive(false);
 		// Scene index 1 is reloaded to respawn; the pop-up was hidden first because its canvas
 		// persists.

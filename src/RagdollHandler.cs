@@ -25,7 +25,7 @@ public class RagdollHandler : MonoBehaviour
     /// </summary>
     public void DisableRagdoll()
     {
-        //get all components of agdoll
+        //get all components of ragdoll
         rigidbodies = GetComponentsInChildren<Rigidbody>();
         boxColliders = GetComponentsInChildren<BoxCollider>();
         capsuleColliders = GetComponentsInChildren<CapsuleCollider>();

@@ -256,12 +256,12 @@ public class SpawnPointLogic : MonoBehaviour {
 				continue;
 			}
 		}
-		GameObject spawnedCivilian = Instantiate (car [Random.Range (0, car.Length)], carToInstantiate.transform.position, carToInstantiate.transform.rotation);
-		spawnedCivilian.GetComponent<splineMove> ().pathContainer = GetCarPath (carSpawnPoints [toInstantiateIndex].name);
-		spawnedCivilian.GetComponent<splineMove> ().startPoint = GetCarStartingPoint (carSpawnPoints [toInstantiateIndex].name);
-		spawnedCivilian.GetComponent<splineMove> ().moveToPath = true;
-		spawnedCivilian.GetComponent<splineMove> ().StartMove (); 
-		spawnedCivilian.transform.parent = carParent.transform;
+		GameObject spawnedCar = Instantiate (car [Random.Range (0, car.Length)], carToInstantiate.transform.position, carToInstantiate.transform.rotation);
+		spawnedCar.GetComponent<splineMove> ().pathContainer = GetCarPath (carSpawnPoints [toInstantiateIndex].name);
+		spawnedCar.GetComponent<splineMove> ().startPoint = GetCarStartingPoint (carSpawnPoints [toInstantiateIndex].name);
+		spawnedCar.GetComponent<splineMove> ().moveToPath = true;
+		spawnedCar.GetComponent<splineMove> ().StartMove (); 
+		spawnedCar.transform.parent = carParent.transform;
 	}
 
 	/// <summary>

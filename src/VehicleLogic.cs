@@ -59,7 +59,7 @@ public class VehicleLogic : MonoBehaviour
             main.carName = transform.parent.name;
         }
 
-        //Checks if Animal is close enough to bump into the vehicle
+        //Checks if another car is close enough to bump into the vehicle
         if (other.gameObject.name == "VehicleLogicGameObject")
         {
             GetComponentInParent<SWS.splineMove>().ChangeSpeed(0f);
@@ -80,7 +80,7 @@ public class VehicleLogic : MonoBehaviour
             GameObject.Find("ScriptManager").GetComponent<MainGameUIManager>().carName = null;
         }
 
-        //Checks if Animal is not close enough to bump into the vehicle
+        //Checks if another car is not close enough to bump into the vehicle
         if (other.gameObject.name == "VehicleLogicGameObject")
         {
             GetComponentInParent<SWS.splineMove>().ChangeSpeed(4f);
