@@ -1,5 +1,5 @@
-// One short test a job of DESIGN.md, numbered as there: the player's actions go through the
-// example's scenes and commands, and each test checks the job's result.
+// One short test for each of the game's jobs: the player's actions go through the example's
+// scenes and commands, and each test checks the job's result.
 using System.Linq;
 using Opsive.ThirdPersonController;
 using SWS;
@@ -11,7 +11,7 @@ using Xunit;
 public class Jobs : GameTest
 {
     [Fact]
-    public void Job01_FirstRunWritesStartingCashOnce()
+    public void FirstRunWritesStartingCashOnce()
     {
         Assert.Equal(100, SavedCash);
         PlayerPrefs.SetInt("playerCash", 700);
@@ -21,7 +21,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job02_MainMenuPlaysThroughLoadingAndBackKeyQuits()
+    public void MainMenuPlaysThroughLoadingAndBackKeyQuits()
     {
         var cross = Get<CrossPromotion>("CrossPromotion");
         Assert.True(cross.iconShown);
@@ -39,7 +39,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job03_MenuLinksPlayTheClickFirst()
+    public void MenuLinksPlayTheClickFirst()
     {
         var click = Get<AudioSource>("SoundManager");
         foreach (var (handler, shown) in new[] { ("RateUsPressed", "rate us page"), ("PrivacyPolicyPressed", "privacy policy"), ("MoreGamesPressed", "more apps page") })
@@ -56,7 +56,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job04_MusicPlaysChangesAndPausesInTheCity()
+    public void MusicPlaysChangesAndPausesInTheCity()
     {
         var music = Get<AudioSource>("MusicManager");
         Assert.Equal("song1", music.clip.name);
@@ -71,7 +71,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job05_CityStartShowsCashAndSetsPeopleAndTrafficMoving()
+    public void CityStartShowsCashAndSetsPeopleAndTrafficMoving()
     {
         ToCity();
         Assert.Equal("100", CashText);
@@ -86,7 +86,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job06_TrafficStopsForDougAndResumesAtFour()
+    public void TrafficStopsForDougAndResumesAtFour()
     {
         ToCity();
         var car = Find("Traffic/SplineCar*#1");
@@ -105,7 +105,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job07_EnterDriveAndExitACar()
+    public void EnterDriveAndExitACar()
     {
         ToCity();
         var traffic = Find("Traffic/SplineCar*#1");
@@ -129,7 +129,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job08_PunchedCivilianFacesDougPausesAndPunchesBack()
+    public void PunchedCivilianFacesDougPausesAndPunchesBack()
     {
         ToCity();
         var civilian = Find("People/Civilian*#1");
@@ -148,7 +148,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job09_ShotCivilianAndOfficerDieAndAreReplaced()
+    public void ShotCivilianAndOfficerDieAndAreReplaced()
     {
         ToCity();
         var civilian = Find("People/Civilian*#1");
@@ -169,7 +169,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job10_SwatFiresAtDougInRangeAndIdlesOutside()
+    public void SwatFiresAtDougInRangeAndIdlesOutside()
     {
         ToCity();
         var swat = Find("People/Swat");
@@ -189,7 +189,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job11_BulletsAndHandsHurtDougUntilTheRespawnOffer()
+    public void BulletsAndHandsHurtDougUntilTheRespawnOffer()
     {
         ToCity();
         var health = Get<CharacterHealth>("Doug");
@@ -203,7 +203,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job12_DrivenCarTurnsCivilianIntoRagdollRemovedLater()
+    public void DrivenCarTurnsCivilianIntoRagdollRemovedLater()
     {
         ToCity();
         var civilian = Find("People/Civilian*#1");
@@ -218,7 +218,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job13_MoneyAndCashStacksAddCash()
+    public void MoneyAndCashStacksAddCash()
     {
         ToCity();
         Do("touch People/Civilian*#1 +Bullet");
@@ -241,7 +241,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job14_PauseStopsTimeUntilResumeReplayOrMainMenu()
+    public void PauseStopsTimeUntilResumeReplayOrMainMenu()
     {
         ToCity();
         var civilian = Find("People/Civilian*#1");
@@ -266,7 +266,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job15_RespawnByVideoOrForSixHundredElseLevelFailed()
+    public void RespawnByVideoOrForSixHundredElseLevelFailed()
     {
         ToCity();
         KillDoug();
@@ -290,7 +290,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job16_LevelFailedShowsCashAndAdsAndLeads()
+    public void LevelFailedShowsCashAndAdsAndLeads()
     {
         ToCity();
         LoseToLevelFailed();
@@ -313,7 +313,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job17_VideoRewardsFiftyInMenuPauseAndLevelFailed()
+    public void VideoRewardsFiftyInMenuPauseAndLevelFailed()
     {
         Do("press MainMenu VideoAdButtonPressed");
         Assert.Equal(150, SavedCash);
@@ -328,7 +328,7 @@ public class Jobs : GameTest
     }
 
     [Fact]
-    public void Job18_PlainPopupShowsOkAndCloses()
+    public void PlainPopupShowsOkAndCloses()
     {
         Do("key Escape", "press PopupManager DisplayPopUp");
         Assert.True(Find("PopUpCanvas").activeSelf && Find("PopUpCanvas/OKButton").activeSelf);
